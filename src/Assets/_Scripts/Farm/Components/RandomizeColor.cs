@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace Fenvatec.Farm.Components
+{
+    using Mixins;
+	using Services;
+
+	public class RandomizeColor : MonoBehaviour
+	{
+		void Start()
+		{
+			int b = 10;
+
+			// Shifts HSV value by up to ±0.1. Reading renderer.material gives this renderer its
+			// own material copy.
+			float brightness = Random.Range((float)-b, b) * 0.01f;
+
+			MeshRenderer renderer = GetComponent<MeshRenderer>();
+
+			renderer.material.color = new HSVColor(renderer.material.color).Tap(x =>
+			{
+				x.v += brightness;
+			}).ToColor();
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using Fenvatec.Farm.Components;
+using UnityEngine;
+
+public class BlockManager : MonoBehaviour
+{
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using BitBenderGames;
+
+public class VideoSliderMng : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler
+{
+    TouchInputController touchInputController;
+
+    VideoManager video;
+    bool slide;
+
+    Slider sld;
+    void Start()
+    {
+        touchInputController = FindObjectOfType<TouchInputController>();
+        video = FindObjectOfType<VideoManager>();
+
+        sld = GetComponent<Slider>();
+    }
+    void Update()
+    {
+        // The slide flag keeps playback from moving the thumb during a drag. The value is the
+        // played fraction, e.g. frame 300 of 1200 gives 0.25.
+        if (!slide && video.videoPlayer.isPlaying)
+        {
+            sld.value = (float)video.videoPlayer.frame / (float)video.videoPlayer.frameCount;
+        }
+    }
+
+    public void OnPointerDown(PointerEventData a)
+    {
+        touchInputController.OnEventTriggerPointerDown(a);
+        slide = true;
+    }
+
+    public void OnDrag(PointerEventData a)
+    {
+        slide = true;
+    }
+
+    public void OnPointerUp(PointerEventData a)
+    {
+        // Maps the fraction back to a frame, so 0.25 of 1200 frames seeks to frame 300.
+        float val = (float)sld.value * (float)video.videoPlayer.frameCount;
+
+        video.videoPlayer.frame = (long)val;
+        slide = false;
+    }
+}
