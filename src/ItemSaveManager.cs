@@ -156,7 +156,7 @@ public class ItemsSaveManager : MonoBehaviour
 
     #region SaveRegion
 
-    public void SaveBlocks()
+    public void SaveAll()
     {
         StartCoroutine(SaveBlocksIe());
     }

@@ -1,4 +1,6 @@
 using UnityEngine;
+using Fenvatec.Farm;
+using Fenvatec.Farm.Components;
 using Fenvatec.Farm.Services;
 
 public class MobileControls : MonoBehaviour

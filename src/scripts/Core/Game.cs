@@ -1,4 +1,5 @@
 using System.Collections;
+using Fenvatec.Farm.Components;
 using UnityEngine;
 
 namespace Fenvatec.Farm

@@ -1,3 +1,4 @@
+using Fenvatec.Farm.Components;
 using Fenvatec.Farm.Interfaces;
 using Fenvatec.Farm.Services;
 using UnityEngine;

@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using Wugner.Localize;
 using Fenvatec.Farm.Components;
 using Fenvatec.Farm.Services;
-using Fenvatec.Farm.Levels;
 using Fenvatec.Farm.Mixins;
 
 namespace Fenvatec.Farm.UI

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Video;
+
+public class VideoManager : MonoBehaviour
+{
+    public VideoPlayer videoPlayer;
+}

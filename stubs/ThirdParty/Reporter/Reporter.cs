@@ -1,0 +1,31 @@
+// Stand-in for the Reporter log viewer asset: it gathers the messages Unity logs, and each draw
+// shows those logged since the draw before.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Reporter : MonoBehaviour
+{
+    readonly List<string> pending = new List<string>();
+    public List<string> Shown { get; private set; } = new List<string>();
+
+    void OnEnable()
+    {
+        Application.logMessageReceived += Capture;
+    }
+
+    void OnDisable()
+    {
+        Application.logMessageReceived -= Capture;
+    }
+
+    void Capture(string condition, string stackTrace, LogType type)
+    {
+        pending.Add(type == LogType.Log ? condition : type + ": " + condition);
+    }
+
+    public void OnGUIDraw()
+    {
+        Shown = new List<string>(pending);
+        pending.Clear();
+    }
+}
