@@ -147,6 +147,10 @@ namespace Player
                 }
                 else if (graphic is Image image) sb.AppendLine($"image {image.name} sprite={(image.sprite == null ? "none" : image.sprite.name)} {rect}");
             }
+            foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>())
+                sb.AppendLine($"slider {slider.name} value={slider.value:F2} {Describe(((RectTransform)slider.transform).ScreenRect)}");
+            foreach (var video in UnityEngine.Object.FindObjectsOfType<UnityEngine.Video.VideoPlayer>())
+                sb.AppendLine($"video {video.name} frame {video.frame}/{video.frameCount}{(video.isPlaying ? " playing" : "")}");
             foreach (var reporter in UnityEngine.Object.FindObjectsOfType<Reporter>())
                 foreach (var shown in reporter.Shown) sb.AppendLine("log viewer: " + shown);
             if (Brush.Paint != null) sb.AppendLine("brush: " + Brush.Paint.name);

@@ -436,8 +436,9 @@ namespace Player
             Label("FarmTitle", 640, 705, 300, 30, "", canvas).gameObject.AddComponent<TranslatedText>().param = "farm";
             var message = Picture("Message", 640, 400, 400, 120, canvas).gameObject.AddComponent<Message>();
             message._text = Label("Text", 640, 410, 380, 60, "", message.transform);
-            message._text.gameObject.AddComponent<TranslatedText>().param = "welcome";
             Translated(Press("Close", 640, 360, 100, 30, "", message.CloseButton, message.transform), "close");
+            message.gameObject.SetActive(false);
+            Press("Help", 1090, 400, 40, 30, "?", () => message.ChangeMultiLanguageMessage("welcome"), canvas);
             Label("Reset", 640, 20, 200, 30, "", canvas).gameObject.AddComponent<LocalTest>();
 
             // Addons input with the on-screen keyboard.
