@@ -44,10 +44,13 @@ namespace Tests
         {
             LoadMain();
             Assert.Equal("My Farm", Shown("Canvas/FarmTitle"));
+            var sign = new GameObject("Sign").AddComponent<TextMesh>();
+            sign.gameObject.AddComponent<TranslatedText>().param = "farm";
 
             Play("move 1210 400", "click", "move 1090 400", "click");
             Assert.Equal("Ma ferme", Shown("Canvas/FarmTitle"));
             Assert.Equal("Retour", Shown("Return/Text"));
+            Assert.Equal("Ma ferme", sign.text);
             Assert.Equal("Bienvenue dans votre ferme !", Shown("Message/Text"));
             Assert.Equal("Fermer", Shown("Close/Text"));
 
