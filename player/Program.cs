@@ -163,6 +163,11 @@ namespace Player
                 sb.Append("    ");
                 for (int x = 0; x < generator.Bounds.x; x++) sb.Append(x % 10);
                 sb.AppendLine();
+                if (Camera.main != null)
+                {
+                    Vector3 low = TileOnScreen(0, 0), high = TileOnScreen(generator.Bounds.x - 1, generator.Bounds.z - 1);
+                    sb.AppendLine($"map on screen: tile 0,0 at {low.x:F0},{low.y:F0}; tile {generator.Bounds.x - 1},{generator.Bounds.z - 1} at {high.x:F0},{high.y:F0}");
+                }
             }
             return sb.ToString().TrimEnd();
         }

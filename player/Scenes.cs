@@ -161,7 +161,6 @@ namespace Player
             Box<BoxCollider>(blade, Vector3.one);
             Mesh(blade, "GrassBlades");
             blade.AddComponent<Crop>().Tiers = new Crop.Tier[0];
-            blade.AddComponent<RandomizeColor>();
             var grass = p.Grass.GetComponent<Block>();
             grass.Scaling = ScalingType.HeightOnly;
             grass.StartColor = new Color(0.3f, 0.7f, 0.2f);
@@ -204,8 +203,9 @@ namespace Player
             p.Tree = Engine.MakePrefab(Node("Tree"));
             p.Tree.layer = LayerMask.NameToLayer("MAP");
             Box<BoxCollider>(p.Tree, new Vector3(0.4f, 2, 0.4f), new Vector3(0, 1, 0));
-            Mesh(p.Tree, "Tree");
+            Mesh(p.Tree, "Tree").sharedMaterial.color = new Color(0.2f, 0.5f, 0.2f);
             p.Tree.AddComponent<Fenvatec.Farm.Components.Tree>();
+            p.Tree.AddComponent<RandomizeColor>();
 
             p.Sprinkler = Engine.MakePrefab(Node("Sprinkler"));
             p.Sprinkler.AddComponent<Sprinkler>().Radius = 2;
