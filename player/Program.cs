@@ -14,8 +14,11 @@ namespace Player
     /// </summary>
     public static class Program
     {
+        static bool paused;
+
         public static int Main(string[] args)
         {
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Application.ProjectRoot, "stubs", "System32") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
             Scenes.Register();
             Engine.LoadScene(0);
             string line;
@@ -80,6 +83,9 @@ namespace Player
                         return Frames(1);
                     case "wait": return Frames((int)Math.Round(Number(words[1]) / Engine.FrameTime));
                     case "look": return Look();
+                    case "pause":
+                        Engine.Pause(paused = !paused);
+                        return Frames(1);
                     case "quit":
                         Application.Quit();
                         return "";

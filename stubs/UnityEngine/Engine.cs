@@ -215,6 +215,7 @@ namespace UnityEngine
             pendingStart.Add(mb);
             Send(mb, "Awake");
             if (mb.enabledFlag && !mb.destroyed) Send(mb, "OnEnable");
+            if (!mb.destroyed) Send(mb, "OnApplicationPause", false);
         }
 
         internal static void Activate(GameObject go)
