@@ -150,6 +150,10 @@ namespace Player
             foreach (var reporter in UnityEngine.Object.FindObjectsOfType<Reporter>())
                 foreach (var shown in reporter.Shown) sb.AppendLine("log viewer: " + shown);
             if (Brush.Paint != null) sb.AppendLine("brush: " + Brush.Paint.name);
+            foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.LastPlayed != null))
+                sb.AppendLine($"sound: {source.LastPlayed.name} ({source.name})");
+            foreach (var renderer in UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.sharedMaterials.Any(m => m != null && m.name == "InteractionGlow")))
+                sb.AppendLine("glowing: " + renderer.name);
             var generator = UnityEngine.Object.FindObjectOfType<MapGenerator>();
             if (generator != null)
             {
