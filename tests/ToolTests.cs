@@ -79,6 +79,8 @@ namespace Tests
         {
             Farm();
             var tile = Grass()[0];
+            Do("move 60 545", "click", tile, "click");
+            Assert.Contains("text \"Unable to PlaceCrop\"", Program.Look());
             Do("move 60 590", "click", tile, "click", "move 60 545", "click", tile, "click");
             var wheat = Mouse.Block;
             Assert.Equal("Wheat", wheat.Name);
