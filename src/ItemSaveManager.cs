@@ -205,6 +205,7 @@ public class ItemsSaveManager : MonoBehaviour
 
         yield return new WaitForSeconds(0.4f);
 
+        PlayerPrefs.SetInt("MONEY", Money.Value);
         SerializeDeletedTrees();
 
         SaveSerializedData();

@@ -20,6 +20,7 @@ namespace Fenvatec.Farm.UI
             // The tree is recorded before destruction, while its game object is still valid.
             ItemsSaveManager.instance.SaveDeletedTreeToList(Mouse.Interactable.gameObject);
             Destroy(Mouse.Interactable.gameObject);
+            CoreManager.instance.saveManager.SaveAll();
         }
 
         public override bool Requirements()

@@ -32,6 +32,7 @@ namespace Fenvatec.Farm.UI
 
             cowsCounter++;
             PlayerPrefs.SetInt("CowsCounter", cowsCounter);
+            CoreManager.instance.saveManager.SaveAll();
         }
 
         public override bool Requirements()
