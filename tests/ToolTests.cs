@@ -166,12 +166,12 @@ namespace Tests
             var tile = Grass()[0];
             Do(tile);
             var grass = Mouse.Block;
-            var message = Object.FindObjectOfType<Message>();
-            message.transform.position = Input.mousePosition;
+            var panel = GameObject.Find("FarmMenu");
+            panel.transform.position = Input.mousePosition;
             Do("click");
             Assert.True(grass);
 
-            message.gameObject.SetActive(false);
+            panel.SetActive(false);
             var house = Object.Instantiate(Object.FindObjectOfType<BuildHouse>().housePrefab, grass.transform.position, Quaternion.identity);
             house.layer = LayerMask.NameToLayer("MAP");
             Do("click");
