@@ -150,6 +150,8 @@ namespace Player
             foreach (var reporter in UnityEngine.Object.FindObjectsOfType<Reporter>())
                 foreach (var shown in reporter.Shown) sb.AppendLine("log viewer: " + shown);
             if (Brush.Paint != null) sb.AppendLine("brush: " + Brush.Paint.name);
+            foreach (var footprint in UnityEngine.Object.FindObjectsOfType<HouseFootprint>().Select(f => f.GetComponent<Projector>()).Where(p => p.enabled))
+                sb.AppendLine($"house footprint at {footprint.transform.position.x:F1},{footprint.transform.position.z:F1} {footprint.material.color}");
             var generator = UnityEngine.Object.FindObjectOfType<MapGenerator>();
             if (generator != null)
             {

@@ -164,6 +164,7 @@ namespace Player
             blade.AddComponent<RandomizeColor>();
             var grass = p.Grass.GetComponent<Block>();
             grass.Scaling = ScalingType.HeightOnly;
+            grass.GrowSpeed = 1;
             grass.StartColor = new Color(0.3f, 0.7f, 0.2f);
             grass.EndColor = new Color(0.3f, 0.7f, 0.2f);
 
@@ -229,7 +230,7 @@ namespace Player
 
             p.House = Engine.MakePrefab(Node("House"));
             p.House.tag = "House";
-            Box<BoxCollider>(p.House, new Vector3(2, 1.5f, 2), new Vector3(0.5f, 0.95f, 0.5f));
+            Box<BoxCollider>(p.House, new Vector3(1.9f, 1.5f, 1.9f), new Vector3(0.5f, 0.95f, 0.5f));
             Mesh(p.House, "House");
             var body = p.House.AddComponent<Rigidbody>();
             body.isKinematic = true;

@@ -26,5 +26,7 @@ namespace UnityEngine.AI
             instance.Remove();
             instance = NavMesh.AddNavMeshData(data);
         }
+
+        void OnDisable() => instance.Remove();
     }
 }
