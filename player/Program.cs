@@ -153,13 +153,16 @@ namespace Player
             foreach (var footprint in UnityEngine.Object.FindObjectsOfType<HouseFootprint>().Select(f => f.GetComponent<Projector>()).Where(p => p.enabled))
                 sb.AppendLine($"house footprint at {footprint.transform.position.x:F1},{footprint.transform.position.z:F1} {footprint.material.color}");
             var generator = UnityEngine.Object.FindObjectOfType<MapGenerator>();
+            var animals = UnityEngine.Object.FindObjectsOfType<Livestock>();
+            foreach (var animal in animals)
+                sb.AppendLine($"{animal.name} at screen {Camera.main.WorldToScreenPoint(animal.transform.position)}");
             if (generator != null)
             {
                 sb.AppendLine("map (x to the right, z up): . grass  : dirt  = plowed  w crop  S sprinkler  T tree  C cow  H house  # fence  % road  ^ rock  ~ water");
                 for (int z = generator.Bounds.z - 1; z >= 0; z--)
                 {
                     sb.Append(z.ToString().PadLeft(3)).Append(' ');
-                    for (int x = 0; x < generator.Bounds.x; x++) sb.Append(TopOf(x, z, out var hit) ? Tile(hit) : ' ');
+                    for (int x = 0; x < generator.Bounds.x; x++) sb.Append(animals.Any(a => Mathf.RoundToInt(a.transform.position.x) == x && Mathf.RoundToInt(a.transform.position.z) == z) ? 'C' : TopOf(x, z, out var hit) ? Tile(hit) : ' ');
                     sb.AppendLine();
                 }
                 sb.Append("    ");

@@ -84,7 +84,8 @@ namespace Tests
             var c = Field();
             PlayerPrefs.SetInt("CowsCounter", 3);
             var first = PlaceCow(c);
-            Do("click");
+            var beside = Camera.main.WorldToScreenPoint(c + new Vector3(0.35f, 0.5f, 0.35f));
+            Do($"move {beside.x:F0} {beside.y:F0}", "click");
             Assert.Contains("Unable to PlaceLivestock", Program.Look());
             Assert.Equal(4, PlayerPrefs.GetInt("CowsCounter"));
             var second = PlaceCow(c + Vector3.left);

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.AI navigation: the nav mesh is the set of walkable top faces that
-// NavMeshSurface builds; agents walk straight to their destination across it.
+// NavMeshSurface builds; an agent is put on its nearest point, then walks straight to its destination across it.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -36,7 +36,7 @@ namespace UnityEngine.AI
     public static class NavMesh
     {
         internal static readonly List<NavMeshData> data = new List<NavMeshData>();
-        const float OnMesh = 1f;
+        internal const float OnMesh = 1f;
 
         public static NavMeshDataInstance AddNavMeshData(NavMeshData navMeshData)
         {
@@ -79,6 +79,7 @@ namespace UnityEngine.AI
         public float stoppingDistance;
         public int areaMask = -1;
         Vector3 destination;
+        bool onMesh;
 
         public bool hasPath { get; private set; }
         public bool pathPending => false;
@@ -109,7 +110,13 @@ namespace UnityEngine.AI
         {
             foreach (var agent in all.ToArray())
             {
-                if (!agent.isActiveAndEnabled || agent.gameObject.InPrefab || !agent.hasPath) continue;
+                if (!agent.isActiveAndEnabled || agent.gameObject.InPrefab) continue;
+                if (!agent.onMesh && NavMesh.SamplePosition(agent.transform.position, out var near, NavMesh.OnMesh, agent.areaMask))
+                {
+                    agent.transform.position = near.position;
+                    agent.onMesh = true;
+                }
+                if (!agent.hasPath) continue;
                 var from = agent.transform.position;
                 var to = Vector3.MoveTowards(from, agent.destination, agent.speed * deltaTime);
                 agent.transform.position = to;
