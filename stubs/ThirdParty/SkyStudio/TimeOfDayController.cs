@@ -10,8 +10,8 @@ namespace Funly.SkyStudio
         public float skyTime;
         public GameObject dayAudio;
         public GameObject nightAudio;
-        public float sunriseTime = 0.25f;
-        public float sunsetTime = 0.75f;
+        public float sunriseTime = 5f / 24f;
+        public float sunsetTime = 18f / 24f;
 
         void Awake()
         {
@@ -21,7 +21,7 @@ namespace Funly.SkyStudio
         void Update()
         {
             float t = Mathf.Repeat(skyTime, 1);
-            bool day = t >= sunriseTime && t < sunsetTime;
+            bool day = t > sunriseTime && t < sunsetTime;
             if (dayAudio != null && dayAudio.activeSelf != day) dayAudio.SetActive(day);
             if (nightAudio != null && nightAudio.activeSelf == day) nightAudio.SetActive(!day);
         }
