@@ -87,6 +87,16 @@ namespace Tests
             Assert.False(sprinkler.GetComponentInChildren<Projector>().enabled);
             Assert.Equal(3f, sprinkler.GetComponentInChildren<Projector>().orthographicSize);
 
+            Brush.Set(tool);
+            var preview = Object.FindObjectOfType<Brush>().GetComponentInChildren<Sprinkler>();
+            Assert.True(sprinkler.GetComponentInChildren<Projector>().enabled);
+            Assert.False(preview.enabled);
+            Assert.False(preview.GetComponentInChildren<ParticleSystem>().isPlaying);
+            Brush.Set(Object.FindObjectOfType<Inspector>());
+            Stage.Run(0.1f);
+            Assert.False(sprinkler.GetComponentInChildren<Projector>().enabled);
+            Assert.False(preview);
+
             foreach (var b in Object.FindObjectsOfType<Block>()) b.Hydration = 0;
             Stage.Run(0.5f);
             Assert.True(ground.IsWatered);
