@@ -24,7 +24,8 @@ namespace Player
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {
-                Console.Out.WriteLine(Execute(line));
+                var answer = Execute(line);
+                if (answer != "") Console.Out.WriteLine(answer);
                 Console.Out.Flush();
             }
             Engine.Quit();

@@ -203,7 +203,7 @@ namespace Player
 
             p.Tree = Engine.MakePrefab(Node("Tree"));
             p.Tree.layer = LayerMask.NameToLayer("MAP");
-            Box<BoxCollider>(p.Tree, new Vector3(0.4f, 2, 0.4f), new Vector3(0, 1, 0));
+            Box<BoxCollider>(p.Tree, new Vector3(0.8f, 2, 0.8f), new Vector3(0, 1, 0));
             Mesh(p.Tree, "Tree").sharedMaterial.color = new Color(0.2f, 0.5f, 0.2f);
             p.Tree.AddComponent<Fenvatec.Farm.Components.Tree>();
             p.Tree.AddComponent<RandomizeColor>();
@@ -285,7 +285,7 @@ namespace Player
             game.Night = Node("Night", game.transform);
             game.Rain = Node("Rain", game.transform);
 
-            var newMapObjects = Node("NewMapObjects");
+            var newMapObjects = Node("NewMapObjects", null, new Vector3(0, 20, 0));
 
             var brush = Node("Brush");
             Projection(brush);
@@ -343,8 +343,8 @@ namespace Player
             generator.DirtDensity = MapGenerator.Amount.Medium;
             generator.TreeDensity = MapGenerator.Amount.Low;
             generator.MountainDensity = MapGenerator.Amount.Medium;
-            generator.TreeMinScale = 0.8f;
-            generator.TreeMaxScale = 1.2f;
+            generator.TreeMinScale = 1;
+            generator.TreeMaxScale = 1;
 
             var mapSave = Node("MapSave").AddComponent<MapSave>();
             mapSave.mapPartPrefList = new List<GameObject> { p.Grass, p.Dirt, p.Rock, p.Water, p.Tree };

@@ -28,7 +28,7 @@ namespace Tests
         }
 
         static Block Top(int x, int z) =>
-            Physics.Raycast(new Vector3(x, 100, z), Vector3.down, out var hit, 200, LayerMask.GetMask("MAP")) ? hit.collider.GetComponent<Block>() : null;
+            Object.FindObjectsOfType<Block>().Where(b => b.transform.position.x == x && b.transform.position.z == z).OrderBy(b => b.transform.position.y).LastOrDefault();
 
         static Vector3 NearestTree(Vector3 p) => Object.FindObjectsOfType<Fenvatec.Farm.Components.Tree>().Select(t => t.transform.position).OrderBy(t => t.HDistance(p)).First();
 
