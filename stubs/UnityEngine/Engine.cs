@@ -14,7 +14,6 @@ namespace UnityEngine
         public const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         public static float FrameTime = 1f / 30f;
         public static bool QuitRequested { get; internal set; }
-        public static event Action FrameEnded;
 
         static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Collider> colliders = new List<Collider>();
@@ -36,7 +35,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => scenes.Add(new KeyValuePair<string, Action>(name, build));
         public static void ClearScenes() => scenes.Clear();
-        public static int SceneCount => scenes.Count;
         internal static string SceneName(int index) => index >= 0 && index < scenes.Count ? scenes[index].Key : "";
         internal static int SceneIndex(string name) => scenes.FindIndex(s => s.Key == name);
 
@@ -96,7 +94,6 @@ namespace UnityEngine
             Each(guiUsers, mb => mb.onGUI);
             EndOfFrame();
             Input.EndFrame();
-            FrameEnded?.Invoke();
         }
 
         public static void Run(float seconds)
@@ -127,7 +124,6 @@ namespace UnityEngine
             else if (key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9) Input.inputString += (char)('0' + (key - KeyCode.Alpha0));
             else if (key == KeyCode.Space) Input.inputString += " ";
         }
-        public static void TypeText(string text) => Input.inputString += text;
 
         // Objects
 

@@ -23,7 +23,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject => EventSystem.current?.currentSelectedGameObject;
     }
 
     public class PointerEventData : BaseEventData

@@ -31,7 +31,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, position, rotation);
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, null, null);
 
         public static void Destroy(Object obj, float t = 0) => Engine.QueueDestroy(obj, t);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
@@ -39,7 +38,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();
-        public static Object FindObjectOfType(Type type) => Engine.FindAll(type).FirstOrDefault();
         public static Object[] FindObjectsOfType(Type type) => Engine.FindAll(type).ToArray();
     }
 
@@ -231,7 +229,5 @@ namespace UnityEngine
             StartCoroutine((IEnumerator)GetType().GetMethod(methodName, Engine.AnyInstance).Invoke(this, null));
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.routine == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -57,8 +57,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : BoxCollider { }
-
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public class Rigidbody : Component
@@ -69,7 +67,6 @@ namespace UnityEngine
 
         public float drag;
         public bool isKinematic;
-        public bool useGravity = true;
         public Vector3 velocity;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += force * Time.deltaTime;

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         static readonly List<Camera> all = new List<Camera>();
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         internal override void OnAdded() => all.Add(this);
@@ -98,7 +97,6 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class Projector : Behaviour
     {
@@ -121,7 +119,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
     }
 
     public class TextMesh : Component

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float unscaledDeltaTime => deltaTime;
     }
 
     public enum KeyCode
@@ -49,8 +48,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => current[button] && !previous[button];
         public static bool GetMouseButtonUp(int button) => !current[button] && previous[button];
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
         internal static IEnumerable<KeyCode> KeysDown => down;
     }
 
@@ -185,14 +182,10 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static void SetInt(string key, int value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         public static void SetFloat(string key, float value) => Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
         public static void SetString(string key, string value) => Values[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
 
         public static void Save()
@@ -270,7 +263,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int mask) => new LayerMask { value = mask };
         public static int NameToLayer(string name) => Array.FindIndex(Tags.Layers, l => !string.IsNullOrEmpty(l) && l == name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? Tags.Layers[layer] ?? "" : "";
         public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
     }
 }

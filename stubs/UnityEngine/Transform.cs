@@ -85,13 +85,6 @@ namespace UnityEngine
             Engine.ParentChanged(gameObject, wasActive);
         }
 
-        public void SetAsLastSibling()
-        {
-            if (parentRef == null) return;
-            parentRef.children.Remove(this);
-            parentRef.children.Add(this);
-        }
-
         public Transform Find(string path)
         {
             Transform current = this;
@@ -103,15 +96,6 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform other)
-        {
-            for (var t = this; t != null; t = t.parentRef) if (t == other) return true;
-            return false;
-        }
-
-        public void Rotate(Vector3 eulers) => localRotation = localRotationValue * Quaternion.Euler(eulers);
-        public void Translate(Vector3 translation) => position += rotation * translation;
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
     }
 
     // UI objects: position is in screen pixels, sizeDelta is the size, pivot in the centre.
@@ -120,7 +104,6 @@ namespace UnityEngine
         [SerializeField] internal Vector2 size = new Vector2(100, 100);
 
         public Vector2 sizeDelta { get { return size; } set { size = value; } }
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Rect rect => new Rect(-size.x / 2, -size.y / 2, size.x, size.y);
 
         public Rect ScreenRect

@@ -26,7 +26,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public struct Navigation
@@ -91,8 +90,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public float normalizedValue => maxValue == minValue ? 0 : (sliderValue - minValue) / (maxValue - minValue);
-
         void SetFromPointer(Vector2 position)
         {
             var r = ((RectTransform)transform).ScreenRect;
@@ -140,10 +137,7 @@ namespace UnityEngine.UI
             if (IsInteractable()) focused = true;
         }
 
-        public void DeactivateInputField() => focused = false;
-
         public void MoveTextEnd(bool shift) => caretPosition = textValue.Length;
-        public void MoveTextStart(bool shift) => caretPosition = 0;
 
         // Inserts a key event's character at the caret; Backspace removes the one before it.
         public bool ProcessEvent(Event e)
