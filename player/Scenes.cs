@@ -248,9 +248,9 @@ namespace Player
             return p;
         }
 
-        static T Tool<T>(string name, float y, string description, Transform parent) where T : PaintBase
+        static T Tool<T>(string name, float y, string description, Transform parent, float x = 60) where T : PaintBase
         {
-            var tool = Picture(name, 60, y, 80, 40, parent).gameObject.AddComponent<T>();
+            var tool = Picture(name, x, y, 80, 40, parent).gameObject.AddComponent<T>();
             tool.Name = name;
             tool.Description = description;
             tool.Sound = Resources.Load<AudioClip>("Sounds/Click");
@@ -316,15 +316,13 @@ namespace Player
             Tool<Demolish>("Demolish", 320, "DemolishDescription", toolbar).cost = 5;
 
             var fenceTab = Ui("FenceTab", 170, 275, 100, 50, canvas).transform;
-            var fence = Tool<BuildFenceSelection>("BuildFenceSelection", 275, "BuildFenceSelectionDescription", fenceTab);
-            fence.transform.position = new Vector3(170, 275, 0);
+            var fence = Tool<BuildFenceSelection>("BuildFenceSelection", 275, "BuildFenceSelectionDescription", fenceTab, 170);
             fence.FencePrefab = p.Fence;
             fence.cost = 15;
             Tool<BuildFenceOpenTab>("BuildFenceOpenTab", 275, "BuildFenceOpenTabDescription", toolbar).FenceTab = fenceTab.gameObject;
 
             var roadTab = Ui("RoadTab", 170, 230, 100, 50, canvas).transform;
-            var road = Tool<BuildRoad>("BuildRoad", 230, "BuildRoadDescription", roadTab);
-            road.transform.position = new Vector3(170, 230, 0);
+            var road = Tool<BuildRoad>("BuildRoad", 230, "BuildRoadDescription", roadTab, 170);
             road.roadPrefab = p.Road;
             road.cost = 10;
             Tool<BuildRoadTab>("BuildRoadTab", 230, "BuildRoadTabDescription", toolbar).roadTab = roadTab.gameObject;
