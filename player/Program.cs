@@ -79,7 +79,7 @@ namespace Player
                         Engine.SetButton(0, false);
                         return Frames(1);
                     case "key":
-                        if (!Enum.TryParse(words[1], true, out KeyCode key)) return "unknown key: " + words[1];
+                        if (!Enum.GetNames(typeof(KeyCode)).Contains(words[1], StringComparer.OrdinalIgnoreCase) || !Enum.TryParse(words[1], true, out KeyCode key)) return "unknown key: " + words[1];
                         Engine.PressKey(key);
                         return Frames(1);
                     case "wait": return Frames((int)Math.Round(Number(words[1]) / Engine.FrameTime));
@@ -159,7 +159,7 @@ namespace Player
             foreach (var video in UnityEngine.Object.FindObjectsOfType<UnityEngine.Video.VideoPlayer>())
                 sb.AppendLine($"video {video.name} frame {video.frame}/{video.frameCount}{(video.isPlaying ? " playing" : "")}");
             foreach (var reporter in UnityEngine.Object.FindObjectsOfType<Reporter>())
-                foreach (var shown in reporter.Shown) sb.AppendLine("log viewer: " + shown);
+                foreach (var shown in reporter.Shown.Skip(Math.Max(0, reporter.Shown.Count - 10))) sb.AppendLine("log viewer: " + shown);
             if (Brush.Paint != null) sb.AppendLine("brush: " + Brush.Paint.name);
             foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.LastPlayed != null))
                 sb.AppendLine($"sound: {source.LastPlayed.name} ({source.name})");

@@ -468,7 +468,7 @@ namespace Player
             video.videoPlayer = video.gameObject.AddComponent<VideoPlayer>();
             video.videoPlayer.isLooping = true;
             Node("TouchInputController").AddComponent<TouchInputController>();
-            var slider = Picture("VideoSlider", 640, 130, 400, 20, canvas).gameObject;
+            var slider = Picture("VideoSlider", 150, 100, 240, 20, canvas).gameObject;
             slider.AddComponent<Slider>();
             slider.AddComponent<VideoSliderMng>();
 

@@ -226,10 +226,7 @@ public class ItemsSaveManager : MonoBehaviour
 
         if (cows != null)
         {
-            if(cows.Count > 0)
-            {
-                DataManager.SaveData(key: "cowVal", cows);
-            }
+            DataManager.SaveData(key: "cowVal", cows);
         }
     }
 

@@ -65,6 +65,22 @@ namespace Tests
         }
 
         [Fact]
+        public void CowWithNoCropInReachGrazesACropSownLater()
+        {
+            var c = Field();
+            var cow = PlaceCow(c);
+            Stage.Run(1);
+            Top(c.x + 1, c.z).Replace(Object.FindObjectOfType<PlaceCrop>().Crop);
+            Stage.Run(6);
+            var wheat = Top(c.x + 1, c.z);
+            float grown = wheat.Growth;
+            Stage.Run(30);
+
+            Assert.Equal(c.x + 1, cow.transform.position.x, 1);
+            Assert.True(wheat.Growth < grown, $"wheat {grown} -> {wheat.Growth}");
+        }
+
+        [Fact]
         public void CowStarvesToDeathWithNoCropInReach()
         {
             var c = Field();

@@ -72,6 +72,38 @@ namespace Tests
         }
 
         [Fact]
+        public void AFenceOnANeverChangedTileComesBack()
+        {
+            Stage.FreshPrefs();
+            Start(4);
+            Play("move 60 275", "click", "move 170 275", "click", "over 4 3", "click", "wait 1");
+            Assert.Equal(985, Money.Value);
+
+            Engine.Quit();
+            PlayerPrefs.Reload();
+            Start(99);
+            Assert.Equal("Fence(Clone)", TopName(4, 3));
+            Assert.Equal(985, Money.Value);
+        }
+
+        [Fact]
+        public void ASoldCowStaysSold()
+        {
+            var c = LivestockTests.Field();
+            Play("move 60 365", "click", $"over {c.x} {c.z}", "click", "wait 1",
+                 "move 60 500", "click", $"over {c.x} {c.z}", "click",
+                 "move 60 545", "click", $"over {c.x + 1} {c.z}", "click", "wait 1");
+            Assert.Empty(Object.FindObjectsOfType<Livestock>());
+            var money = Money.Value;
+
+            Engine.Quit();
+            PlayerPrefs.Reload();
+            Start(99);
+            Assert.Empty(Object.FindObjectsOfType<Livestock>());
+            Assert.Equal(money, Money.Value);
+        }
+
+        [Fact]
         public void ABlockSwappedTwiceKeepsTheFirstBlocksName()
         {
             Stage.FreshPrefs();

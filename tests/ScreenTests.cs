@@ -129,7 +129,7 @@ namespace Tests
             Assert.InRange(video.frame, 60, 70);
             Assert.Equal((float)video.frame / video.frameCount, slider.value, 3);
 
-            Play("move 540 130", "down", "move 740 130");
+            Play("move 90 100", "down", "move 210 100");
             Stage.Run(1);
             Assert.Equal(0.75f, slider.value, 3);
             Play("up");

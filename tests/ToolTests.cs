@@ -150,6 +150,17 @@ namespace Tests
         }
 
         [Fact]
+        public void DemolishingASprinklerOnGrassTakesTheCostAndSaves()
+        {
+            Farm();
+            var tile = Grass()[0];
+            Do("move 60 410", "click", tile, "click", "move 60 320", "click", tile, "click", "wait 1");
+            Assert.False(Mouse.Block.HasSprinkler);
+            Assert.Equal(1000 - 50 - 5, Money.Value);
+            Assert.Equal(945, PlayerPrefs.GetInt("MONEY"));
+        }
+
+        [Fact]
         public void RefusalsChangeNothing()
         {
             Farm();

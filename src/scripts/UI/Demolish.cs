@@ -18,9 +18,9 @@ namespace Fenvatec.Farm.UI
             if (Mouse.Block.HasSprinkler)
             {
                 Destroy(Mouse.Block.GetComponentInChildren<Sprinkler>().gameObject);
-                // This assumes a swap entry exists at this position. If none does, FindIndex
-                // returns -1 and the indexer throws.
-                ItemsSaveManager.instance.blockSwapList[ItemsSaveManager.instance.blockSwapList.FindIndex(x => x.position == Mouse.Block.transform.position)].hasSprinkler = false;
+                // Only replaced tiles have a swap entry. A tile never changed has none to clear.
+                if (ItemsSaveManager.instance.blockSwapList.Exists(x => x.position == Mouse.Block.transform.position))
+                    ItemsSaveManager.instance.blockSwapList[ItemsSaveManager.instance.blockSwapList.FindIndex(x => x.position == Mouse.Block.transform.position)].hasSprinkler = false;
             }
               
 

@@ -1,11 +1,11 @@
 // Stand-in for the Reporter log viewer asset: it gathers the messages Unity logs, and each draw
-// shows those logged since the draw before.
+// shows all of them so far, in order.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class Reporter : MonoBehaviour
 {
-    readonly List<string> pending = new List<string>();
+    readonly List<string> captured = new List<string>();
     public List<string> Shown { get; private set; } = new List<string>();
 
     void OnEnable()
@@ -20,12 +20,11 @@ public class Reporter : MonoBehaviour
 
     void Capture(string condition, string stackTrace, LogType type)
     {
-        pending.Add(type == LogType.Log ? condition : type + ": " + condition);
+        captured.Add(type == LogType.Log ? condition : type + ": " + condition);
     }
 
     public void OnGUIDraw()
     {
-        Shown = new List<string>(pending);
-        pending.Clear();
+        Shown = new List<string>(captured);
     }
 }

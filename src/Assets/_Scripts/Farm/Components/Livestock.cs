@@ -185,7 +185,7 @@ namespace Fenvatec.Farm.Components
 				.Select(x => x.GetComponent<Block>())
 				.Compact()
 				.Where(x => x.IsCrop && HasPath(x.transform.position))
-				.ToList().Sample();
+				.DefaultIfEmpty().ToList().Sample();
 		}
 
 		void GoToCrop(Block crop)
