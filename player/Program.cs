@@ -158,8 +158,8 @@ namespace Player
                 sb.AppendLine($"slider {slider.name} value={slider.value:F2} {Describe(((RectTransform)slider.transform).ScreenRect)}");
             foreach (var video in UnityEngine.Object.FindObjectsOfType<UnityEngine.Video.VideoPlayer>())
                 sb.AppendLine($"video {video.name} frame {video.frame}/{video.frameCount}{(video.isPlaying ? " playing" : "")}");
-            foreach (var reporter in UnityEngine.Object.FindObjectsOfType<Reporter>())
-                foreach (var shown in reporter.Shown.Skip(Math.Max(0, reporter.Shown.Count - 10))) sb.AppendLine("log viewer: " + shown);
+            foreach (var lines in UnityEngine.Object.FindObjectsOfType<Reporter>().Select(r => r.Shown))
+                foreach (var shown in lines.Skip(Math.Max(0, lines.Count - 10))) sb.AppendLine("log viewer: " + shown);
             if (Brush.Paint != null) sb.AppendLine("brush: " + Brush.Paint.name);
             foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.LastPlayed != null))
                 sb.AppendLine($"sound: {source.LastPlayed.name} ({source.name})");

@@ -21,6 +21,13 @@ namespace Tests
             Stage.Run(2);
         }
 
+        static void Restart()
+        {
+            Engine.Quit();
+            PlayerPrefs.Reload();
+            Start(99);
+        }
+
         static void Play(params string[] lines)
         {
             foreach (var line in lines) Assert.Equal("", Player.Program.Execute(line));
@@ -59,9 +66,7 @@ namespace Tests
             Assert.Equal(1000 - 7 * 5 - 2 * 10 - 50 - 20 - 100, money);
             Assert.Contains("wwS", before);
 
-            Engine.Quit();
-            PlayerPrefs.Reload();
-            Start(99);
+            Restart();
 
             var after = Map();
             Assert.Equal(Masked(before, after), Masked(after, before));
@@ -79,9 +84,7 @@ namespace Tests
             Play("move 60 275", "click", "move 170 275", "click", "over 4 3", "click", "wait 1");
             Assert.Equal(985, Money.Value);
 
-            Engine.Quit();
-            PlayerPrefs.Reload();
-            Start(99);
+            Restart();
             Assert.Equal("Fence(Clone)", TopName(4, 3));
             Assert.Equal(985, Money.Value);
         }
@@ -96,9 +99,7 @@ namespace Tests
             Assert.Empty(Object.FindObjectsOfType<Livestock>());
             var money = Money.Value;
 
-            Engine.Quit();
-            PlayerPrefs.Reload();
-            Start(99);
+            Restart();
             Assert.Empty(Object.FindObjectsOfType<Livestock>());
             Assert.Equal(money, Money.Value);
         }

@@ -6,7 +6,8 @@ using UnityEngine;
 public class Reporter : MonoBehaviour
 {
     readonly List<string> captured = new List<string>();
-    public List<string> Shown { get; private set; } = new List<string>();
+    int drawn;
+    public List<string> Shown => captured.GetRange(0, drawn);
 
     void OnEnable()
     {
@@ -25,6 +26,6 @@ public class Reporter : MonoBehaviour
 
     public void OnGUIDraw()
     {
-        Shown = new List<string>(captured);
+        drawn = captured.Count;
     }
 }
