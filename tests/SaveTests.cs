@@ -94,8 +94,7 @@ namespace Tests
         {
             var c = LivestockTests.Field();
             Play("move 60 365", "click", $"over {c.x} {c.z}", "click", "wait 1",
-                 "move 60 500", "click", $"over {c.x} {c.z}", "click",
-                 "move 60 545", "click", $"over {c.x + 1} {c.z}", "click", "wait 1");
+                 "move 60 500", "click", $"over {c.x} {c.z}", "click", "wait 1");
             Assert.Empty(Object.FindObjectsOfType<Livestock>());
             var money = Money.Value;
 

@@ -122,6 +122,7 @@ namespace Fenvatec.Farm.Components
 			// cowName.
 			ItemsSaveManager.instance.cows.RemoveAt(ItemsSaveManager.instance.cows.
 				FindIndex(x => x.cowName == transform.name));
+			CoreManager.instance.saveManager.SaveAll();
 			Destroy(gameObject);
 
 		}
