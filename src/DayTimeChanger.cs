@@ -29,13 +29,13 @@ public class DayTimeChanger : MonoBehaviour
         if (Clock.isNormal)
         {
             timeOfDayController.skyTime = (Clock.Hours / 24f) +
-                (0.00066666666f * Clock.Minutes);
+                (0.00069444444f * Clock.Minutes);
         }
         else
         {
             timeOfDayController.skyTime = (Clock.Hours / 24f) +
-                (0.00066666666f * Clock.Minutes) +
-                (0.00001111111f * Clock.Seconds);
+                (0.00069444444f * Clock.Minutes) +
+                (0.00001157407f * Clock.Seconds);
         }
     }
 }

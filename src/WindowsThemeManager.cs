@@ -72,7 +72,7 @@ public class WindowsThemeManager : MonoBehaviour
         {
             try
             {
-                object temp = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\VisualEffects", false).GetValue("VisualFXSetting");
+                object temp = Registry.GetValue("HKEY_CURRENT_USER\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\VisualEffects", "VisualFXSetting", null);
                 if (temp != null && (int)temp == 1)
                 {
                     // Cleared first so the scene load is requested only once.

@@ -37,6 +37,7 @@ namespace Tests
             LoadFarm();
             var ground = Grass();
             var at = ground.transform.position;
+            var first = ground.name;
             ground.Replace(Object.FindObjectOfType<PlaceCrop>().Crop);
             Stage.Run(0.1f);
             var wheat = BlockAt(at);
@@ -69,6 +70,9 @@ namespace Tests
             Stage.Run(1);
             Assert.False(wheat);
             Assert.Equal("Plowed Dirt", BlockAt(at).Name);
+            var swap = Assert.Single(ItemsSaveManager.instance.blockSwapList);
+            Assert.Equal(first, swap.swappedBlockName);
+            Assert.Equal("Plowed Dirt", swap.newBlockPrefabName);
         }
 
         [Fact]

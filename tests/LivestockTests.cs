@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Codes.Elnevan.IntVectors;
 using Fenvatec.Farm;
@@ -57,7 +58,9 @@ namespace Tests
             Assert.True(cow.Satiation > 99);
 
             int money = Money.Value, value = cow.SellValue();
-            Do("move 60 500", "click", $"over {c.x + 1} {c.z}", "click");
+            Do("move 60 500", "click", $"over {c.x + 1} {c.z}");
+            Assert.Equal("InteractionGlow", cow.GetComponent<Renderer>().sharedMaterial.name);
+            Do("click");
             Assert.Equal(money + value, Money.Value);
             Assert.Empty(ItemsSaveManager.instance.cows);
             Stage.Run(0.1f);
@@ -92,6 +95,8 @@ namespace Tests
             Assert.True(cow.Growth < 50);
             Stage.Run(20);
             Assert.True(cow == null);
+            Assert.Empty(ItemsSaveManager.instance.cows);
+            Assert.Empty(DataManager.LoadData<List<CowsToSave>>("cowVal"));
         }
 
         [Fact]

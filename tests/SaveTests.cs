@@ -104,6 +104,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AKeptCowComesBackAsGrownAsItWas()
+        {
+            var c = LivestockTests.Field();
+            Play("move 60 365", "click", $"over {c.x} {c.z}", "click", "wait 1");
+            Object.FindObjectOfType<Livestock>().Growth = 80;
+            Play($"over {c.x - 1} {c.z}", "click", "wait 1");
+
+            Restart();
+            Assert.InRange(Object.FindObjectsOfType<Livestock>().Single(x => x.name == "Cow0").Growth, 80, 81);
+        }
+
+        [Fact]
         public void ABlockSwappedTwiceKeepsTheFirstBlocksName()
         {
             Stage.FreshPrefs();

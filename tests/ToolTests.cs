@@ -102,6 +102,18 @@ namespace Tests
         }
 
         [Fact]
+        public void HoldingTheButtonOverOneBlockUsesTheToolOnce()
+        {
+            Farm();
+            var tile = Grass()[0];
+            Do("move 60 590", "click", tile, "click", "move 60 545", "click", tile, "click");
+            Mouse.Block.Growth = 70;
+            Do("move 60 500", "click", tile, "down", "wait 0.5", "up");
+            Assert.Equal(985 + 35, Money.Value);
+            Assert.DoesNotContain("Unable", Program.Look());
+        }
+
+        [Fact]
         public void SelectHighlightsATreeAndChopCutsItDown()
         {
             Farm();

@@ -77,8 +77,8 @@ namespace Fenvatec.Farm
     }
 
     public void Update() {
-      Mouse.Block = CastRay.HitObject<Block>(Mouse.Point, "MAP");
       Mouse.Point = Input.mousePosition;
+      Mouse.Block = CastRay.HitObject<Block>(Mouse.Point, "MAP");
       Mouse.Interactable = CastRay.HitObject<Interactable>(Mouse.Point, "MAP");
       Mouse.Palette = GUIRay.HitObject<PaintBase>();
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Fenvatec.Farm.UI
 {
   /// <summary>
-  /// Single on-screen message. Post shows it, and OnGUI hides it when the countdown ends.
+  /// Single on-screen message. Post shows it, and Update hides it when the countdown ends.
   /// </summary>
   public class Alert : MonoBehaviour
   {
@@ -18,7 +18,7 @@ namespace Fenvatec.Farm.UI
       this.text = GetComponentInChildren<Text>();
     }
 
-    void OnGUI() {
+    void Update() {
       if (this.eraseTimer > 0) {
         this.eraseTimer -= Time.deltaTime;
       } else {
@@ -40,7 +40,7 @@ namespace Fenvatec.Farm.UI
     }
 
     /// <summary>
-    /// Toggles the children, not this object, so OnGUI keeps running while hidden.
+    /// Toggles the children, not this object, so Update keeps running while hidden.
     /// </summary>
     void SetVisible(bool toggle = true) {
       foreach (Transform child in this.transform) {

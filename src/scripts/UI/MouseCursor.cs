@@ -54,6 +54,8 @@ namespace Fenvatec.Farm.UI
       if (sprite == null) {
         image.SetActive(false);
         Mouse.instance.someMove = false;
+        MouseCursor.image.GetComponent<Image>().sprite = null;
+        return;
       }
 
       if (MouseCursor.image.GetComponent<Image>().sprite != sprite) {

@@ -42,9 +42,9 @@ namespace Fenvatec.Farm.UI
             }
             else
             {
-                // If there is no earlier swap, this tool's own object name is recorded as the
+                // If there is no earlier swap, the replaced block's own name is recorded as the
                 // swapped block name.
-                swappedBlockName = gameObject.name;
+                swappedBlockName = block.name;
             }
 
             ItemsSaveManager.instance.blockSwapList.Add(new BlocksSwap

@@ -20,7 +20,7 @@ namespace Fenvatec.Farm.Components
 			interactables.Add(this);
 		}
 
-		private void Start()
+		protected void Start()
 		{
 			// The outline is created in Start, so Glow before Start does nothing because of the
 			// null check.

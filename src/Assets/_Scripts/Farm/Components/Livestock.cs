@@ -57,10 +57,15 @@ namespace Fenvatec.Farm.Components
         }
         private void Start()
 		{
+			base.Start();
 			scale = transform.localScale;
 			// Growth starts at 50 and Starve kills below 40, so a net loss of ten points is fatal.
-			Growth = 50;
-			Satiation = 100;
+			// A loaded animal keeps the growth and satiation its save gave it.
+			if (growth == 0)
+			{
+				Growth = 50;
+				Satiation = 100;
+			}
 			timer = new Timer(0.2f);
 
 			nav = GetComponent<NavMeshAgent>();
@@ -145,6 +150,8 @@ namespace Fenvatec.Farm.Components
 
 		public void Die()
 		{
+			ItemsSaveManager.instance.cows.RemoveAll(x => x.cowName == transform.name);
+			CoreManager.instance.saveManager.SaveAll();
 			Destroy(this.gameObject);
 		}
 		

@@ -4,8 +4,8 @@ namespace Fenvatec.Farm.Components
 {
 	public class RandomRotation : MonoBehaviour
 	{
-		[Range(0, 360)]
-		public int Increment;
+		[Range(1, 360)]
+		public int Increment = 1;
 		
 		void Start()
 		{

@@ -187,7 +187,8 @@ namespace Fenvatec.Farm.Components
         private void DoBrush()
         {
             Interactable.UnHighlightAll();
-            prev = null;
+            if (!Mouse.instance.Left)
+                prev = null;
 
             if (Mouse.Block != null)
             {
@@ -196,7 +197,8 @@ namespace Fenvatec.Farm.Components
 
 
                 bool requirements = Paint.CheckRequirements();
-                // prev is reset to null just above, so this condition is always true.
+                // prev holds the block last used while the button stays down, so holding it over
+                // one block uses the tool once.
                 if (Mouse.Block != prev || Mouse.Block.hasSprinkler)
                 {
                     if(Mouse.Block.hasSprinkler)

@@ -89,12 +89,13 @@ namespace Fenvatec.Farm.Components
 
         private void SetCameraCorners()
         {
-            // Bounds are applied after moving, so the camera itself stays inside the map while the
-            // target may go past the limits.
+            // Bounds are applied after moving, to the camera and to its target, so scrolling back
+            // from an edge moves the camera at once.
             float clampedX = Mathf.Clamp(this.transform.position.x, minXMove, maxXMove);
             float clampedZ = Mathf.Clamp(this.transform.position.z, minZMove, maxZMove);
 
             this.transform.position = new Vector3(clampedX, this.transform.position.y, clampedZ);
+            target.transform.position = new Vector3(Mathf.Clamp(target.transform.position.x, minXMove, maxXMove), target.transform.position.y, Mathf.Clamp(target.transform.position.z, minZMove, maxZMove));
         }
     }
 }

@@ -305,9 +305,9 @@ namespace Fenvatec.Farm.Components
         public bool Consume()
         {
             Growth -= 0.2f;
-            // Returns true while Growth is still above GrowStart. This compares against the raw
-            // percentage, not GrowthFraction(GrowStart).
-            return Growth > GrowStart;
+            // Returns true while Growth is still above its starting growth, GrowStart percent of
+            // GrowSize.
+            return Growth > GrowthFraction(GrowStart);
         }
 
 
@@ -320,13 +320,6 @@ namespace Fenvatec.Farm.Components
 
         public void Die()
         {
-            // Drops the saved swap entry whose new block is this object, so the dead crop is not
-            // restored on load before it is replaced with plowed dirt.
-            if (ItemsSaveManager.instance.blockSwapList.Exists(x => x.newBlockName == gameObject.name))
-            {
-                ItemsSaveManager.instance.blockSwapList.RemoveAt(ItemsSaveManager.instance.blockSwapList.FindIndex(x => x.newBlockName == gameObject.name));
-            }
-
             Replace(Entity.Game.PlowedDirt);
         }
 
