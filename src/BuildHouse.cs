@@ -66,7 +66,7 @@ public class BuildHouse : MonoBehaviour
                     g.houseBuild = true;
                 }
 
-                houseMove.transform.gameObject.layer = 10;
+                houseMove.layer = 10;
 
                 GetComponent<UnityEngine.UI.Button>().interactable = false;
                 CoreManager.instance.saveManager.SaveAll();

@@ -50,7 +50,7 @@ public class ButtonListener : MonoBehaviour
                 InputField temp = selectedText.GetComponent<InputField>();
                 if (temp != null)
                 {
-                    temp.ProcessEvent((Event.KeyboardEvent("I")));
+                    temp.ProcessEvent(Event.KeyboardEvent("I"));
                 }
             }
         }

@@ -178,7 +178,7 @@ public class ItemsSaveManager : MonoBehaviour
             {
 
 
-                if ((Vector3)item2.position == item.position)
+                if (item2.position == item.position)
                 {
                     Debug.Log("done");
                     if (item.GetComponent<Block>() != null)
@@ -325,7 +325,7 @@ public class ItemsSaveManager : MonoBehaviour
                                 {
                                     GameObject sprink = Instantiate(sprinkler);
                                     sprink.GetComponent<Sprinkler>().UpdateSprinklerRadius();
-                                    sprink.GetComponent<Sprinkler>().PlaceOn(newBlock.gameObject.GetComponent<Block>());
+                                    sprink.GetComponent<Sprinkler>().PlaceOn(newBlock.GetComponent<Block>());
                                     
                                 }
 
@@ -360,7 +360,7 @@ public class ItemsSaveManager : MonoBehaviour
             HouseMain houseMain = house.GetComponent<HouseMain>();
             buildHouse.houseGrounds = houseMain.houseGrounds;
             house.transform.position = housePos;
-            house.transform.gameObject.layer = 10;
+            house.layer = 10;
             house.transform.GetComponentInChildren<HouseFootprint>().Hide();
             foreach (var item in buildHouse.houseGrounds)
             {

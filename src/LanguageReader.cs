@@ -51,7 +51,7 @@ public class LanguageReader
             foreach (XmlElement childNode in root)
             {
                 // Names must be unique, because Hashtable.Add throws on a duplicate key.
-                XML_Strings.Add((childNode as XmlElement).GetAttribute("name"), (childNode as XmlElement).InnerText);
+                XML_Strings.Add(childNode.GetAttribute("name"), childNode.InnerText);
             }
 
             //Update translated Elements
@@ -83,7 +83,7 @@ public class LanguageReader
 
             foreach (XmlElement childNode in root)
             {
-                XML_Strings.Add((childNode as XmlElement).GetAttribute("name"), (childNode as XmlElement).InnerText);
+                XML_Strings.Add(childNode.GetAttribute("name"), childNode.InnerText);
             }
 
             //Update translated Elements

@@ -79,8 +79,7 @@ public class MapSave : MonoBehaviour
 
                     if(item2.name == "Grass")
                     {
-                        var tiersTODelete = new Fenvatec.Farm.Components.Crop.Tier[0];
-                        newPart.GetComponentInChildren<Fenvatec.Farm.Components.Crop>().Tiers = tiersTODelete;
+                        newPart.GetComponentInChildren<Crop>().Tiers = new Crop.Tier[0];
                     }
                 }
             }

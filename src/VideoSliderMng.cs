@@ -24,7 +24,7 @@ public class VideoSliderMng : MonoBehaviour, IPointerDownHandler, IDragHandler, 
         // played fraction, e.g. frame 300 of 1200 gives 0.25.
         if (!slide && video.videoPlayer.isPlaying)
         {
-            sld.value = (float)video.videoPlayer.frame / (float)video.videoPlayer.frameCount;
+            sld.value = (float)video.videoPlayer.frame / video.videoPlayer.frameCount;
         }
     }
 
@@ -42,7 +42,7 @@ public class VideoSliderMng : MonoBehaviour, IPointerDownHandler, IDragHandler, 
     public void OnPointerUp(PointerEventData a)
     {
         // Maps the fraction back to a frame, so 0.25 of 1200 frames seeks to frame 300.
-        float val = (float)sld.value * (float)video.videoPlayer.frameCount;
+        float val = sld.value * video.videoPlayer.frameCount;
 
         video.videoPlayer.frame = (long)val;
         slide = false;

@@ -69,7 +69,7 @@ namespace Fenvatec.Farm.Components
 		private void HideAllTiers()
 		{
 			if (!HasTiers) { return; }
-			foreach (Tier i in Tiers) { GetObject(i.Name).gameObject.SetActive(false); }
+			foreach (Tier i in Tiers) { GetObject(i.Name).SetActive(false); }
 		}
 
 		public void SetTier(Tier tier)

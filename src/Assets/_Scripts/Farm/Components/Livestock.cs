@@ -225,7 +225,7 @@ namespace Fenvatec.Farm.Components
 		{
 			// BuyCost must be non-zero. Example: BuyCost 10 gives 50 / 600 ≈ 0.083 growth per
 			// tick, so dearer animals grow more slowly.
-			Growth += (float) (50 / (BuyCost * 60f));
+			Growth += 50 / (BuyCost * 60f);
 			Scale();
 		}
 
@@ -236,7 +236,7 @@ namespace Fenvatec.Farm.Components
 			// The exact comparison with zero works because the setter clamps at 0. Starving
 			// shrinks growth at twice the normal rate.
 			if (Satiation == 0.0f) {
-				Growth -= 2f * (float) (50 / (BuyCost * 60f));
+				Growth -= 2f * (50 / (BuyCost * 60f));
 			}
 			if (Growth < 40)
 			{

@@ -311,12 +311,9 @@ namespace Fenvatec.Farm.Components
                     {
                             block.name = ""+blockIndex;
 
-                        Crop.Tier[] _t = new Crop.Tier[0];
-
-
                         // An empty tier array leaves the crop on a fresh grass block with no
                         // growth models.
-                        block.GetComponentInChildren<Crop>().Tiers = _t;
+                        block.GetComponentInChildren<Crop>().Tiers = new Crop.Tier[0];
                         if (canSave) {
                             MapSave.instance.mapPartsToSaveList.Add(new MapPartsToSave {
                             

@@ -9,11 +9,9 @@ namespace Fenvatec.Farm.Components
 	{
 		void Start()
 		{
-			int b = 10;
-
 			// Shifts HSV value by up to ±0.1. Reading renderer.material gives this renderer its
 			// own material copy.
-			float brightness = Random.Range((float)-b, b) * 0.01f;
+			float brightness = Random.Range(-10f, 10f) * 0.01f;
 
 			MeshRenderer renderer = GetComponent<MeshRenderer>();
 

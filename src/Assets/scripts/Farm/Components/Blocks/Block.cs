@@ -554,13 +554,12 @@ namespace Fenvatec.Farm.Components
                 // stay anchored to the tile.
                 Vector3 convertToInBlockCenter = c.transform.position + (c.OriginalBase - c.Base);
 
-                var p = convertToInBlockCenter;
                 float a = transform.position.y + 0.5f;
 
                 // Lifts the crop by its rotated, scaled half-height so its bottom rests on the
                 // block top at y + 0.5.
                 float diff = (c.transform.rotation * Vector3.Scale(c.Box.extents - c.Box.center, c.transform.lossyScale)).y;
-                Vector3 target = p.XZ_Vector(a + diff);
+                Vector3 target = convertToInBlockCenter.XZ_Vector(a + diff);
 
                 if (instant)
                     c.transform.position = target;
