@@ -66,7 +66,7 @@ public class BuildHouse : MonoBehaviour
                     g.houseBuild = true;
                 }
 
-                houseMove.layer = 10;
+                houseMove.layer = LayerMask.NameToLayer("MAP");
 
                 GetComponent<UnityEngine.UI.Button>().interactable = false;
                 CoreManager.instance.saveManager.SaveAll();

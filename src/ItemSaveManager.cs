@@ -360,7 +360,7 @@ public class ItemsSaveManager : MonoBehaviour
             HouseMain houseMain = house.GetComponent<HouseMain>();
             buildHouse.houseGrounds = houseMain.houseGrounds;
             house.transform.position = housePos;
-            house.layer = 10;
+            house.layer = LayerMask.NameToLayer("MAP");
             house.transform.GetComponentInChildren<HouseFootprint>().Hide();
             foreach (var item in buildHouse.houseGrounds)
             {

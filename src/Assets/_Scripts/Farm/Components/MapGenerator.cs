@@ -354,7 +354,7 @@ namespace Fenvatec.Farm.Components
                         }
                         blockIndex++;
                     }
-                    block.layer = 10;
+                    block.layer = LayerMask.NameToLayer("MAP");
 
                 }
             if(canSave)
