@@ -47,10 +47,10 @@ public class ButtonListener : MonoBehaviour
             GameObject selectedText = EventSystem.current.currentSelectedGameObject;
             if (selectedText != null)
             {
-                InputField temp = selectedText.GetComponent<InputField>();
-                if (temp != null)
+                InputField inputField = selectedText.GetComponent<InputField>();
+                if (inputField != null)
                 {
-                    temp.ProcessEvent(Event.KeyboardEvent("I"));
+                    inputField.ProcessEvent(Event.KeyboardEvent("I"));
                 }
             }
         }

@@ -130,7 +130,7 @@ public class ItemsSaveManager : MonoBehaviour
         }
     }
 
-    private void DeseriaizeDeletedTrees()
+    private void DeserializeDeletedTrees()
     {
         if (PlayerPrefs.HasKey("TreesToDelete"))
         {
@@ -174,30 +174,30 @@ public class ItemsSaveManager : MonoBehaviour
         // Saving new Blocks
         foreach (Transform item in newMapObjects.GetComponentsInChildren<Transform>())
         {
-            foreach (BlocksSwap item2 in blockSwapList)
+            foreach (BlocksSwap swap in blockSwapList)
             {
 
 
-                if (item2.position == item.position)
+                if (swap.position == item.position)
                 {
                     Debug.Log("done");
                     if (item.GetComponent<Block>() != null)
                     {
-                        item2.newBlockGrowth = item.GetComponent<Block>().growthSee;
-                        item2.hasSprinkler = item.GetComponent<Block>().hasSprinkler;
+                        swap.newBlockGrowth = item.GetComponent<Block>().growthSee;
+                        swap.hasSprinkler = item.GetComponent<Block>().hasSprinkler;
                         Debug.Log($"{item.GetComponent<Block>().hasSprinkler}{item.name}");
                     }
                 }
                 
             }
 
-            foreach (CowsToSave item2 in cows)
+            foreach (CowsToSave cow in cows)
             {
-                if (item2.cowName == item.name)
+                if (cow.cowName == item.name)
                 {
-                    item2.cowGrowth = item.GetComponent<Livestock>().growth;
-                    item2.cowSatiation = item.GetComponent<Livestock>().Satiation;
-                    item2.cowPosition = item.position;
+                    cow.cowGrowth = item.GetComponent<Livestock>().growth;
+                    cow.cowSatiation = item.GetComponent<Livestock>().Satiation;
+                    cow.cowPosition = item.position;
                 }
             }
 
@@ -265,7 +265,7 @@ public class ItemsSaveManager : MonoBehaviour
             cows = DataManager.LoadData<List<CowsToSave>>(key: "cowVal");
         }
 
-        DeseriaizeDeletedTrees();
+        DeserializeDeletedTrees();
     }
 
     private void LoadCowsList()
@@ -306,11 +306,11 @@ public class ItemsSaveManager : MonoBehaviour
                 {
                     if(item.swappedBlockName == block.name)
                     {
-                        foreach(GameObject item2 in blockToBuy)
+                        foreach(GameObject prefab in blockToBuy)
                         {
-                            if(item.newBlockPrefabName == item2.name)
+                            if(item.newBlockPrefabName == prefab.name)
                             {
-                                GameObject newBlock = Instantiate(item2, block.transform.position, Quaternion.identity);
+                                GameObject newBlock = Instantiate(prefab, block.transform.position, Quaternion.identity);
                                 newBlock.transform.parent = newMapObjects.transform;
                                 newBlock.transform.rotation = Quaternion.Euler(item.rotation);
                                 Debug.Log($"Instantiated {newBlock.name}");

@@ -69,15 +69,15 @@ public class MapSave : MonoBehaviour
     {
         foreach (var item in mapPartsToSaveList)
         {
-            foreach (var item2 in mapPartPrefList)
+            foreach (var prefab in mapPartPrefList)
             {
-                if(item2.name == item.prefName)
+                if(prefab.name == item.prefName)
                 {
-                    GameObject newPart = Instantiate(item2, new Vector3(item.positon.x, item.positon.y, item.positon.z), Quaternion.identity);
+                    GameObject newPart = Instantiate(prefab, new Vector3(item.positon.x, item.positon.y, item.positon.z), Quaternion.identity);
                     newPart.name = item.newName;
                     newPart.transform.parent = mapParent;
 
-                    if(item2.name == "Grass")
+                    if(prefab.name == "Grass")
                     {
                         newPart.GetComponentInChildren<Crop>().Tiers = new Crop.Tier[0];
                     }

@@ -10,13 +10,13 @@ public class VideoSliderMng : MonoBehaviour, IPointerDownHandler, IDragHandler, 
     VideoManager video;
     bool slide;
 
-    Slider sld;
+    Slider slider;
     void Start()
     {
         touchInputController = FindObjectOfType<TouchInputController>();
         video = FindObjectOfType<VideoManager>();
 
-        sld = GetComponent<Slider>();
+        slider = GetComponent<Slider>();
     }
     void Update()
     {
@@ -24,25 +24,25 @@ public class VideoSliderMng : MonoBehaviour, IPointerDownHandler, IDragHandler, 
         // played fraction, e.g. frame 300 of 1200 gives 0.25.
         if (!slide && video.videoPlayer.isPlaying)
         {
-            sld.value = (float)video.videoPlayer.frame / video.videoPlayer.frameCount;
+            slider.value = (float)video.videoPlayer.frame / video.videoPlayer.frameCount;
         }
     }
 
-    public void OnPointerDown(PointerEventData a)
+    public void OnPointerDown(PointerEventData eventData)
     {
-        touchInputController.OnEventTriggerPointerDown(a);
+        touchInputController.OnEventTriggerPointerDown(eventData);
         slide = true;
     }
 
-    public void OnDrag(PointerEventData a)
+    public void OnDrag(PointerEventData eventData)
     {
         slide = true;
     }
 
-    public void OnPointerUp(PointerEventData a)
+    public void OnPointerUp(PointerEventData eventData)
     {
         // Maps the fraction back to a frame, so 0.25 of 1200 frames seeks to frame 300.
-        float val = sld.value * video.videoPlayer.frameCount;
+        float val = slider.value * video.videoPlayer.frameCount;
 
         video.videoPlayer.frame = (long)val;
         slide = false;

@@ -72,8 +72,8 @@ public class WindowsThemeManager : MonoBehaviour
         {
             try
             {
-                object temp = Registry.GetValue("HKEY_CURRENT_USER\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\VisualEffects", "VisualFXSetting", null);
-                if (temp != null && (int)temp == 1)
+                object visualFXSetting = Registry.GetValue("HKEY_CURRENT_USER\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\VisualEffects", "VisualFXSetting", null);
+                if (visualFXSetting != null && (int)visualFXSetting == 1)
                 {
                     // Cleared first so the scene load is requested only once.
                     checkStart = false;
@@ -121,12 +121,12 @@ public class WindowsThemeManager : MonoBehaviour
 
             try
             {
-                object temp = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\VisualEffects", false).GetValue("VisualFXSetting");
+                object visualFXSetting = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\VisualEffects", false).GetValue("VisualFXSetting");
                 // A missing value passes. Any value other than 1 is kept so SetVisualSettings
                 // receives the current id.
-                if (temp != null && (int)temp != 1)
+                if (visualFXSetting != null && (int)visualFXSetting != 1)
                 {
-                    currentWrongVSID = (int)temp;
+                    currentWrongVSID = (int)visualFXSetting;
                     wrongVSPanel.SetActive(true);
 
                     changeVS = true;

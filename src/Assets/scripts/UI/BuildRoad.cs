@@ -23,22 +23,22 @@ namespace Fenvatec.Farm.UI
         public override void Perform()
         {
             var block = Mouse.Block.gameObject;
-            var fence = Instantiate(roadPrefab);
+            var road = Instantiate(roadPrefab);
 
             // The road is positioned before the lookup, because the swap list is matched by exact
             // position equality.
-            fence.transform.position = block.transform.position;
-            fence.transform.parent = ItemsSaveManager.instance.newMapObjects.transform;
-            fence.transform.eulerAngles = Rotation;
-            fence.name = roadPrefab.name;
+            road.transform.position = block.transform.position;
+            road.transform.parent = ItemsSaveManager.instance.newMapObjects.transform;
+            road.transform.eulerAngles = Rotation;
+            road.name = roadPrefab.name;
 
             var swappedBlockName = "";
             // As with fences, any previous swap at this position is replaced, while its first
             // swapped block name is carried over. This keeps one entry per position.
-            if (ItemsSaveManager.instance.blockSwapList.Exists(x => x.position == fence.transform.position))
+            if (ItemsSaveManager.instance.blockSwapList.Exists(x => x.position == road.transform.position))
             {
-                swappedBlockName = ItemsSaveManager.instance.blockSwapList[ItemsSaveManager.instance.blockSwapList.FindIndex(x => x.position == fence.transform.position)].swappedBlockName;
-                ItemsSaveManager.instance.blockSwapList.RemoveAt(ItemsSaveManager.instance.blockSwapList.FindIndex(x => x.position == fence.transform.position));
+                swappedBlockName = ItemsSaveManager.instance.blockSwapList[ItemsSaveManager.instance.blockSwapList.FindIndex(x => x.position == road.transform.position)].swappedBlockName;
+                ItemsSaveManager.instance.blockSwapList.RemoveAt(ItemsSaveManager.instance.blockSwapList.FindIndex(x => x.position == road.transform.position));
             }
             else
             {
@@ -51,8 +51,8 @@ namespace Fenvatec.Farm.UI
             {
                 swappedBlockName = swappedBlockName,
                 newBlockPrefabName = roadPrefab.name,
-                newBlockName = fence.name,
-                position = fence.transform.position,
+                newBlockName = road.name,
+                position = road.transform.position,
                 rotation = Rotation,
                 newBlockGrowth = 0,
                 hasSprinkler = false

@@ -38,7 +38,7 @@ namespace Fenvatec.Farm.Components
 		private Tile[,,] values;
 		private int[,] heights;
 		private float[,] density;
-        private int treeE;
+        private int treeIndex;
         private int blockIndex;
 
         public enum Amount { VeryLow, Low, Medium, High, VeryHigh }
@@ -192,18 +192,18 @@ namespace Fenvatec.Farm.Components
 
 					tree.transform.SetParent(transform);
                     tree.layer = LayerMask.NameToLayer("MAP");
-                    tree.name = "Tree " + treeE;
+                    tree.name = "Tree " + treeIndex;
 
                     if (canSave) {
                         MapSave.instance.mapPartsToSaveList.Add(new MapPartsToSave {
                         
                             positon = new Vector3(jit_x, calc_height, jit_z),
                             prefName = this.Tree.name,
-                            newName = "Tree " + treeE
+                            newName = "Tree " + treeIndex
                         
                         });
                     }
-                    treeE++;
+                    treeIndex++;
 				}
 			}
 		}

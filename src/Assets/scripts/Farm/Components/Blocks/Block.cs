@@ -398,7 +398,7 @@ namespace Fenvatec.Farm.Components
         /// </summary>
         public void Replace(Block block)
         {
-            var hit = Instantiate(block, transform.position, transform.rotation);
+            var newBlock = Instantiate(block, transform.position, transform.rotation);
 
 
             string swapBlock;
@@ -426,15 +426,15 @@ namespace Fenvatec.Farm.Components
                 {
                     swappedBlockName = swapBlock,
                     newBlockPrefabName = block.name,
-                    newBlockName = hit.name,
+                    newBlockName = newBlock.name,
                     hasSprinkler = true,
                     newBlockGrowth = growth,
-                    rotation = new Vector3(hit.transform.rotation.x, hit.transform.rotation.y, hit.transform.rotation.z),
+                    rotation = new Vector3(newBlock.transform.rotation.x, newBlock.transform.rotation.y, newBlock.transform.rotation.z),
                     position = transform.position
                 });
                 // The sprinkler is moved onto the new block before this one is destroyed, so it
                 // survives the swap.
-                GetComponentInChildren<Sprinkler>().transform.SetParent(hit.transform);
+                GetComponentInChildren<Sprinkler>().transform.SetParent(newBlock.transform);
             }
             else
             {
@@ -442,17 +442,17 @@ namespace Fenvatec.Farm.Components
                 {
                     swappedBlockName = swapBlock,
                     newBlockPrefabName = block.name,
-                    newBlockName = hit.name,
+                    newBlockName = newBlock.name,
                     hasSprinkler = false,
                     newBlockGrowth = growth,
-                    rotation = new Vector3(hit.transform.rotation.x, hit.transform.rotation.y, hit.transform.rotation.z),
+                    rotation = new Vector3(newBlock.transform.rotation.x, newBlock.transform.rotation.y, newBlock.transform.rotation.z),
                     position = transform.position
                 });
             }
 
 
-            hit.transform.parent = newMapObjects.transform;
-            hit.gameObject.layer = LayerMask.NameToLayer("MAP");
+            newBlock.transform.parent = newMapObjects.transform;
+            newBlock.gameObject.layer = LayerMask.NameToLayer("MAP");
 
 
         
@@ -554,12 +554,12 @@ namespace Fenvatec.Farm.Components
                 // stay anchored to the tile.
                 Vector3 convertToInBlockCenter = c.transform.position + (c.OriginalBase - c.Base);
 
-                float a = transform.position.y + 0.5f;
+                float blockTop = transform.position.y + 0.5f;
 
                 // Lifts the crop by its rotated, scaled half-height so its bottom rests on the
                 // block top at y + 0.5.
                 float diff = (c.transform.rotation * Vector3.Scale(c.Box.extents - c.Box.center, c.transform.lossyScale)).y;
-                Vector3 target = convertToInBlockCenter.XZ_Vector(a + diff);
+                Vector3 target = convertToInBlockCenter.XZ_Vector(blockTop + diff);
 
                 if (instant)
                     c.transform.position = target;
